@@ -45,9 +45,12 @@ namespace Allabex.TaskSchedulerService
                 m_serviceHost.Open();
 
                 Console.WriteLine(String.Format("\nPress <Enter> to exit.\n"));
-                // Blocks here to keep the host alive; nothing closes the host or stops the service
-                // after Enter, the process simply exits.
+                // Blocks here to keep the host alive; after Enter the service is stopped and the
+                // host closed, in the order the Windows service stops them.
                 Console.ReadLine();
+
+                m_service.StopService();
+                m_serviceHost.Close();
             }
             catch (Exception e)
             {
