@@ -44,7 +44,6 @@ namespace Allabex.WCF.TaskSchedulerService
 
         public void StartService()
         {
-            m_stopped = false;
             foreach (var task in TaskSchedulerSettings.Current.Tasks)
             {
                 m_timers.Add(new Timer(this.Run, task, task.Interval, task.Interval));

@@ -24,10 +24,9 @@ namespace Allabex.Core.Logging
     {
         public static ILogger Default { get; private set; }
 
-        public static ILogger CreateDefaultLogger<TManager>(LogLevel level) where TManager : ILogManager, new()
+        public static void CreateDefaultLogger<TManager>(LogLevel level) where TManager : ILogManager, new()
         {
             Default = new TManager().CreateLogger(level);
-            return Default;
         }
     }
 }
