@@ -21,6 +21,9 @@ namespace Allabex.TaskSchedulerService
                 //Description and singleton creation.
                 m_service = new WCF.TaskSchedulerService.TaskSchedulerService();
 
+                //Subscribe threads errors
+                m_service.Error += OnError;
+
                 //Init and open
                 m_service.StartService();
 
@@ -41,7 +44,6 @@ namespace Allabex.TaskSchedulerService
                 // address gets printed.
                 m_serviceHost.Opened += OnHostOpened;
                 m_serviceHost.Closed += OnHostClosed;
-                m_service.Error += OnError;
                 m_serviceHost.Open();
 
                 Console.WriteLine(String.Format("\nPress <Enter> to exit.\n"));

@@ -24,7 +24,9 @@ namespace Allabex.TaskSchedulerService.Tests
         {
             var folder = CopyProgram(18931,
                 "<add name=\"mark\" program=\"touch\" arguments=\"mark\" interval=\"00:00:01\" />" +
-                "<add name=\"fail\" program=\"false\" interval=\"00:00:01\" />");
+                "<add name=\"fail\" program=\"false\" interval=\"00:00:01\" />" +
+                // Fails on its first run only, which comes before the banner is printed.
+                "<add name=\"once\" program=\"sh\" arguments=\"-c &quot;test -e once || ! touch once&quot;\" interval=\"00:00:00.01\" />");
             var lines = new List<string>();
             using (var program = Start(folder, "mono", "TaskSchedulerService.exe /CONSOLE", lines))
             {
@@ -33,11 +35,11 @@ namespace Allabex.TaskSchedulerService.Tests
                 var address = Output(lines).SkipWhile(l => l != "Service started on:").ElementAt(1);
 
                 var factory = new ChannelFactory<ITaskSchedulerService>(new BasicHttpBinding(), address);
-                Assert.Equal(new[] { "mark", "fail" }, factory.CreateChannel().GetTasks());
+                Assert.Equal(new[] { "mark", "fail", "once" }, factory.CreateChannel().GetTasks());
                 factory.Close();
 
                 Assert.True(SpinWait.SpinUntil(
-                    () => File.Exists(Path.Combine(folder, "mark")) && Output(lines).Contains("Error: Task fail failed."),
+                    () => File.Exists(Path.Combine(folder, "mark")) && Output(lines).Contains("Error: Task fail failed.") && Output(lines).Contains("Error: Task once failed."),
                     Timeout));
 
                 program.StandardInput.WriteLine();
