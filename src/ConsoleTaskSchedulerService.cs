@@ -46,7 +46,7 @@ namespace Allabex.TaskSchedulerService
                 m_serviceHost.Closed += OnHostClosed;
                 m_serviceHost.Open();
 
-                Console.WriteLine(String.Format("\nPress <Enter> to exit.\n"));
+                Console.WriteLine("\nPress <Enter> to exit.\n");
                 // Blocks here to keep the host alive; after Enter the service is stopped and the
                 // host closed, in the order the Windows service stops them.
                 Console.ReadLine();
@@ -59,7 +59,7 @@ namespace Allabex.TaskSchedulerService
                 // Any startup failure lands here and waits for Enter so the message stays visible
                 // in the console window.
                 Console.WriteLine(e.GetExceptionMessage());
-                Console.WriteLine(String.Format("\nPress <Enter> to exit.\n"));
+                Console.WriteLine("\nPress <Enter> to exit.\n");
                 Console.ReadLine();
             }
         }

@@ -2,7 +2,6 @@ namespace Allabex.TaskSchedulerService
 {
     using System;
     using System.ServiceProcess;
-    using WCF.TaskSchedulerService;
 
 
     internal static class Program
@@ -23,8 +22,8 @@ namespace Allabex.TaskSchedulerService
                 {
                     // Any unrecognised first argument prints usage and waits for Enter instead of
                     // starting anything.
-                    System.Console.WriteLine(string.Format("TaskSchedulerService.exe [/console]"));
-                    System.Console.ReadLine();
+                    Console.WriteLine("TaskSchedulerService.exe [/console]");
+                    Console.ReadLine();
                 }
             }
             else
