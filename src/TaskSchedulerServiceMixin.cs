@@ -24,10 +24,10 @@ namespace Allabex.TaskSchedulerService
                                              };
 
             //Task scheduler service settings
-            var settings = CustomSettings<TaskSchedulerSettings, TaskSchedulerConfigSection>.Create();
+            CustomSettings<TaskSchedulerSettings, TaskSchedulerConfigSection>.Create();
 
             //Platform settings
-            var systemSettings = CustomSettings<SystemSettings, PlatformConfigSection>.Create();
+            CustomSettings<SystemSettings, PlatformConfigSection>.Create();
 
             //Logger
             InitLogger();
