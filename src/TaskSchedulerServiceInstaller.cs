@@ -1,7 +1,6 @@
 namespace Allabex.TaskSchedulerService
 {
     using System;
-    using System.Collections.Generic;
     using System.ComponentModel;
     using System.ServiceProcess;
     using System.Linq;
@@ -43,13 +42,12 @@ namespace Allabex.TaskSchedulerService
 
         private void OnBeforeInstall(object sender, InstallEventArgs e)
         {
-            var services = new List<ServiceController>(ServiceController.GetServices());
+            var services = ServiceController.GetServices();
 
             // Service names are compared without regard to case, as Windows treats them.
             if (services.Any(s => string.Equals(s.ServiceName, Constants.ServiceName, StringComparison.OrdinalIgnoreCase)))
             {
                 var serviceInstaller = new ServiceInstaller();
-                serviceInstaller.Context = new InstallContext();
                 // Sharing this installer's context lets the uninstall write to the same log and
                 // use the same parameters.
                 serviceInstaller.Context = Context;
